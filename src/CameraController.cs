@@ -1,0 +1,101 @@
+using UnityEngine;
+
+public class CameraController : MonoBehaviour {
+
+	public Transform target;
+	private Vector3 Displacement;
+
+
+	private Vector3 tpDisplacement;
+	private Transform myTransform;
+	private bool Teleportation;
+	private Vector3 PosStartTelepor;
+	private Vector3 PosTelepor;
+	private float timeLp;
+	public ParticleSystem particle_1;
+	public ParticleSystem particle_2;
+
+	void Awake(){
+
+		myTransform = gameObject.GetComponent<Transform>();
+
+	}
+
+	// Use this for initialization
+	void Start () {
+
+		Displacement = myTransform.position;
+	
+	}
+
+	void LateUpdate () {
+
+
+
+		if (CoreGame.curSTGame != CoreGame.StatusGame.GamesOver &&  particle_1.isPaused) {
+			particle_1.Play ();
+			particle_2.Play ();
+		}else if(CoreGame.curSTGame == CoreGame.StatusGame.GamesOver &&  !particle_1.isPaused){
+			particle_1.Pause ();
+			particle_2.Pause ();
+		}
+
+
+		if (CoreGame.curSTGame != CoreGame.StatusGame.GamesOver) {
+
+
+			if (!Teleportation) {
+				float pos = (target.position.x + target.position.z) / 2f;
+				myTransform.position = new Vector3 (pos, 0, pos) + (Displacement + tpDisplacement);
+
+			} else {
+		
+				float pos = (target.position.x + target.position.z) / 2f;
+
+				PosTelepor = new Vector3 (pos, 0, pos) + Displacement;
+
+				timeLp += Time.deltaTime;
+				myTransform.position = Vector3.Lerp (PosStartTelepor, PosTelepor, timeLp);
+
+
+				if (timeLp >= 1.2f) {
+					Teleportation = false;
+				}
+
+
+			}
+		}
+
+	}
+
+
+
+
+	public void Restart(){
+		CancelInvoke ("tel");
+		Teleportation = false;
+		tpDisplacement = Vector3.zero;
+	}
+
+	public void Teleeed(float pos){
+
+		
+		tpDisplacement.x -= pos;
+		tpDisplacement.z -= pos;
+
+		tel ();
+		
+	}
+
+	
+	
+	void tel(){
+
+		tpDisplacement = Vector3.zero;
+		Teleportation = true;
+		PosStartTelepor = myTransform.position;
+		timeLp = 0;
+
+	}
+
+}

@@ -1,0 +1,523 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+public class GeneratorMap : MonoBehaviour
+{
+    public static GeneratorMap myAddress;
+
+    public InfoBloc StartBloc;
+    public GameObject BlocObject;
+    public GameObject BonusObject;
+
+    public int HowManyStartBloc = 100;
+
+    public List<InfoBloc> Bloc = new List<InfoBloc>();
+    public List<TeleportCore> Teleport = new List<TeleportCore>();
+    public List<InfoBonus> Bonus = new List<InfoBonus>();
+
+    Transform myTransform;
+
+    EndPoint EndPoint_1 = new EndPoint();
+    EndPoint EndPoint_2 = new EndPoint();
+
+    public List<Vector3> ListObjMapPos = new List<Vector3>();
+    List<Vector3> CopyingsOMP = new List<Vector3>();
+    List<Abyss> ListAbyss = new List<Abyss>();
+    List<Teleport> ListTeleport = new List<Teleport>();
+
+    public List<Vector3> ListBonusPos = new List<Vector3>();
+
+    private int curBlocoBetweenAbyss;
+    private const int MinimumBlocoBetweenAbyss = 30;
+
+    private const float step = 2.0f;
+    private const int widthLevel = 5;
+
+    public InfoBloc startBloc;
+    public DataBloc dataBloc;
+
+    void Awake()
+    {
+        myAddress = this;
+        myTransform = GetComponent<Transform>();
+        CreateBloceBonus();
+    }
+
+    void CreateBloceBonus()
+    {
+        for (int i = 1; i < 10; i++)
+        {
+            GameObject tmpObj = Instantiate(BonusObject) as GameObject;
+            tmpObj.name = "Bonus_" + i;
+            tmpObj.transform.parent = myTransform;
+            Bonus.Add(tmpObj.GetComponent<InfoBonus>());
+        }
+        Bonus.Add(BonusObject.GetComponent<InfoBonus>());
+
+        for(int i = 1; i < 60; i++)
+        {
+            GameObject tmpObj = Instantiate(BlocObject) as GameObject;
+            tmpObj.name = "Bloc_" + i;
+            tmpObj.transform.parent = myTransform;
+            Bloc.Add(tmpObj.GetComponent<InfoBloc>());
+        }
+        Bloc.Add(BlocObject.GetComponent<InfoBloc>());
+    }
+
+    void Start()
+    {
+        GenerateLevel();
+        startBloc.Init(getStartTileBloc());
+        CreateLevel();
+        StartCoroutine("UpdateCreateLevel");
+    }
+
+    void Update()
+    {
+    
+    }
+
+    public void RestartLevel()
+    {
+        StopCoroutine("UpdateCreateLevel");
+        StartBloc.myTransform.position = Vector3.zero;
+        StartBloc.Active = true;
+
+        foreach (InfoBloc i in Bloc) { i.Active = false; }
+        foreach (TeleportCore i in Teleport) { i.Active = false; }
+        foreach (InfoBonus i in Bonus) { i.Active = false; }
+
+        ListObjMapPos.Clear();
+        CopyingsOMP.Clear();
+        ListAbyss.Clear();
+        ListTeleport.Clear();
+        ListBonusPos.Clear();
+
+        EndPoint_1 = new EndPoint();
+        EndPoint_2 = new EndPoint();
+
+        GenerateLevel();
+        CreateLevel();
+        startBloc.Init(getStartTileBloc());
+        StartCoroutine("UpdateCreateLevel");
+    }
+
+    void GenerateLevel()
+    {
+        if (CopyingsOMP.Count > 2)
+        {
+            CopyingsOMP.RemoveRange(0, CopyingsOMP.Count - 35);
+        }
+
+        List<Vector3> ListOccupiedSeats = new List<Vector3>();
+
+        ListOccupiedSeats.AddRange(GenerateMap(ref EndPoint_1, ListOccupiedSeats));
+        ListOccupiedSeats.AddRange(GenerateMap(ref EndPoint_2, ListOccupiedSeats));
+
+        sortMapBloc sorter0 = new sortMapBloc();
+        ListOccupiedSeats.Sort(sorter0);
+        ListObjMapPos.AddRange(ListOccupiedSeats);
+
+        sortAbyss sorter1 = new sortAbyss();
+        ListAbyss.Sort(sorter1);
+
+        ListBonusPos.Sort(sorter0);
+        
+        CopyingsOMP.Add(Vector3.zero);
+        CopyingsOMP.AddRange(ListObjMapPos);
+
+        PutPlaceTeleport();
+    }
+
+    IEnumerator UpdateCreateLevel()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(1);
+
+            if (ListObjMapPos.Count <= 25)
+            {
+                GenerateLevel();
+            }
+            CreateLevel();
+        }
+    }
+
+    void CreateLevel()
+    {
+        CreateMapObject();
+        PutTeleport();
+        PutBonus();
+    }
+
+    List<Vector3> GenerateMap(ref EndPoint endPoint, List<Vector3> listOccupiedSeats)
+    {
+        List<Vector3> PosBlock = new List<Vector3>();
+        Vector3 cursorPos = endPoint.cursorPos;
+
+        int cursorCenterMap = endPoint.cursorCenterMap;
+
+        curBlocoBetweenAbyss = 0;
+
+        for (int i = 0; i < HowManyStartBloc; i++)
+        {
+            if (!canAbyss())
+            {
+                if (UnityEngine.Random.Range(0, 2) == 0 && cursorCenterMap < widthLevel || cursorCenterMap == -widthLevel)
+                {
+                    cursorPos.x += step;
+                    cursorCenterMap++;
+                }
+                else if (cursorCenterMap > -widthLevel)
+                {
+                    cursorPos.z += step;
+                    cursorCenterMap--;
+                }
+            }
+            else
+            {
+                Abyss abyss = new Abyss();
+                abyss.startPos = cursorPos;
+
+                int chanceAbyss = UnityEngine.Random.Range(2, 4);
+
+                cursorPos.x += step * chanceAbyss;
+                cursorPos.z += step * chanceAbyss;
+
+                abyss.EndPos = cursorPos;
+                ListAbyss.Add(abyss);
+            }
+
+            if (!listOccupiedSeats.Contains(cursorPos) && !CopyingsOMP.Contains(cursorPos))
+            {
+                if(UnityEngine.Random.Range(0,10) == 0 && !ListBonusPos.Contains(cursorPos))
+                {
+                    ListBonusPos.Add(cursorPos);
+                }
+                PosBlock.Add(cursorPos);
+            }
+
+
+        }
+
+        endPoint.cursorPos = PosBlock[PosBlock.Count - 1];
+        endPoint.cursorCenterMap = cursorCenterMap;
+        return PosBlock;
+    }
+
+    void PutPlaceTeleport()
+    {
+        foreach(Abyss i in ListAbyss)
+        {
+            bool[] blTipeBorder = getAroundTpBloc(i.startPos);
+            bool[] blTipeBorder_2 = getAroundTpBloc(i.EndPos);
+
+            if (!blTipeBorder[0] && !blTipeBorder[1])
+            {
+                Teleport tmpObj = new Teleport();
+                tmpObj.startPos = i.startPos;
+                if (blTipeBorder[3])
+                    tmpObj.startDir = 1;
+                tmpObj.endPos = i.EndPos;
+                if (blTipeBorder_2[1])
+                    tmpObj.endDir = 1;
+                ListTeleport.Add(tmpObj);
+            }
+        } 
+    }
+
+    bool[] getAroundTpBloc(Vector3 pos)
+    {
+        string tmpStr = string.Empty;
+
+        pos.x -= step;
+        pos.z += step;
+
+        Vector3 posTmp = Vector3.zero;
+
+        for (int i = 0; i < 3; i++)
+        {
+            posTmp.z = -step * i;
+            for (int j = 0; j < 3; j++)
+            {
+                posTmp.x = step * j;
+                if (CopyingsOMP.Contains(pos + posTmp))
+                {
+                    tmpStr += "1";
+                }
+                else
+                {
+                    tmpStr += "0";
+                }
+            }
+        }
+        char[] arrBlTipeBorder = tmpStr.ToCharArray();
+        bool[] Board = new bool[4];
+        Board[0] = false;
+        Board[1] = false;
+        Board[2] = false;
+        Board[3] = false;
+        if (arrBlTipeBorder[1] == '1')
+            Board[0] = true;
+        if (arrBlTipeBorder[5] == '1')
+            Board[1] = true;
+        if (arrBlTipeBorder[7] == '1')
+            Board[2] = true;
+        if (arrBlTipeBorder[3] == '1')
+            Board[3] = true;
+
+        return Board;
+    }
+
+    bool canAbyss()
+    {
+        this.curBlocoBetweenAbyss++;
+        if (curBlocoBetweenAbyss >= MinimumBlocoBetweenAbyss && UnityEngine.Random.Range(0, 20) == 0)
+        {
+            curBlocoBetweenAbyss = 0;
+            return true;
+        }
+        return false;
+    }
+
+    void CreateMapObject()
+    {
+        int cntDelListOMP = 0;
+        int i = 0;
+        while (true)
+        {
+            InfoBloc tmpObj = getBloc();
+
+            if (tmpObj == null)
+            {
+                cntDelListOMP = i;
+                break;
+            }
+
+            tmpObj.Active = true;
+            tmpObj.transform.parent = myTransform;
+            tmpObj.transform.localPosition = ListObjMapPos[i];
+            tmpObj.Init( getTileBloc(ListObjMapPos[i]) );
+
+            i++;
+
+        }
+        ListObjMapPos.RemoveRange(0, cntDelListOMP);
+
+    }
+
+    void PutTeleport()
+    {
+        int cntDel = 0;
+
+        foreach(Teleport e in ListTeleport)
+        {
+            TeleportCore obj = getTeleport();
+
+            if (obj == null)
+            {
+                break;
+            }
+            obj.transform.localPosition = e.startPos;
+            obj.Init(myTransform.position + e.endPos, e.startDir, e.endDir);
+            
+            cntDel++;
+        }
+
+        ListTeleport.RemoveRange(0, cntDel);
+    }
+
+    void PutBonus()
+    {
+        if(ListBonusPos.Count == 0)
+        {
+            return;
+        }
+
+        int cntDel = 0;
+        for(int i = 0; i < ListBonusPos.Count; i++)
+        {
+            InfoBonus tmpBns = getBonus();
+            if(tmpBns == null)
+            {
+                break;
+            }
+            tmpBns.Active = true;
+
+            tmpBns.myTransform.parent = myTransform;
+            tmpBns.myTransform.localPosition = ListBonusPos[i];
+            cntDel++;
+        }
+        ListBonusPos.RemoveRange(0, cntDel);
+    }
+
+    int directionOutputTeleport(Vector3 pos)
+    {
+        Vector3 PosRight = pos;
+        PosRight.x += step;
+        if (ListObjMapPos.Contains(PosRight))
+        {
+            return 1;
+        }
+
+        Vector3 PosBottom = pos;
+        PosBottom.z += step;
+
+        if (ListObjMapPos.Contains(PosBottom))
+        {
+            return 2;
+        }
+
+        return 0;
+
+    }
+
+    TileBloc getStartTileBloc()
+    {
+        string tmpStr = string.Empty;
+
+        Vector3 posTmp = Vector3.zero;
+
+        posTmp.x -= step;
+        posTmp.z += step;
+
+        Vector3 posTmp2 = Vector3.zero;
+
+        for (int i = 0; i < 3; i++)
+        {
+            posTmp2.z = -step * i;
+            for (int j = 0; j < 3; j++)
+            {
+                posTmp2.x = step * j;
+                if (CopyingsOMP.Contains(posTmp + posTmp2))
+                {
+                    tmpStr += "1";
+                }
+                else
+                {
+                    tmpStr += "0";
+                }
+            }
+        }
+        char[] arrBlTipeBorder = tmpStr.ToCharArray();
+
+        tmpStr = string.Empty + arrBlTipeBorder[1] + "1" + arrBlTipeBorder[5] + "1";
+
+        TileBloc ltb = dataBloc.ListTileBloc[Convert.ToInt32(tmpStr, 2)];
+
+        bool[] Board = new bool[4];
+
+        if (arrBlTipeBorder[0] == '0')
+        {
+            Board[0] = true;
+        }
+        if (arrBlTipeBorder[2] == '0')
+        {
+            Board[1] = true;
+        }
+        if (arrBlTipeBorder[6] == '0')                 //False потому что нужно закрывать не касаясь платформы сверху
+        {
+            Board[2] = false;
+        }
+        if (arrBlTipeBorder[8] == '0')
+        {
+            Board[3] = true;
+        }
+        ltb.Border = Board;
+
+        return ltb;
+    }
+
+    TileBloc getTileBloc(Vector3 pos)
+    {
+        string tmpStr = string.Empty;
+
+        pos.x -= step;
+        pos.z += step;
+
+        Vector3 posTmp = Vector3.zero;
+
+        for (int i = 0; i < 3; i++)
+        {
+            posTmp.z = -step * i;
+            for (int j = 0; j < 3; j++)
+            {
+                posTmp.x = step * j;
+                if (CopyingsOMP.Contains(pos + posTmp))
+                {
+                    tmpStr += "1";
+                }
+                else
+                {
+                    tmpStr += "0";
+                }
+            }
+        }
+
+        char[] arrBlTipeBorder = tmpStr.ToCharArray();
+
+        tmpStr = string.Empty + arrBlTipeBorder[1] + arrBlTipeBorder[3] + arrBlTipeBorder[5] + arrBlTipeBorder[7];
+
+        TileBloc ltb = dataBloc.ListTileBloc[Convert.ToInt32(tmpStr, 2)];
+
+        bool[] Board = new bool[4];
+
+        if (arrBlTipeBorder[0] == '0')
+        {
+            Board[0] = true;
+        }
+        if (arrBlTipeBorder[2] == '0')
+        {
+            Board[1] = true;
+        }
+        if (arrBlTipeBorder[6] == '0')
+        {
+            Board[2] = true;
+        }
+        if (arrBlTipeBorder[8] == '0')
+        {
+            Board[3] = true;
+        }
+        ltb.Border = Board;
+
+        return ltb;
+    }
+
+    InfoBloc getBloc()
+    {
+        foreach(InfoBloc ib in Bloc)
+        {
+            if (!ib.Active)
+            {
+                return ib;
+            }
+        }
+        return null;
+    }
+
+    TeleportCore getTeleport()
+    {
+        foreach(TeleportCore tc in Teleport)
+        {
+            if (!tc.Active)
+            {
+                return tc;
+            }
+        }
+        return null;
+    }
+    
+    InfoBonus getBonus()
+    {
+        foreach (InfoBonus ib in Bonus)
+        {
+            if (!ib.Active)
+            {
+                return ib;
+            }
+        }
+        return null;
+    }
+}
