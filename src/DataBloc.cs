@@ -7,3 +7,12 @@ public class DataBloc : MonoBehaviour {
 	public List<Sprite> ListTBSprite = new List<Sprite>();
 
 }
+
+[System.Serializable]
+public class TileBloc
+{
+	public int spriteId;
+	public float spriteRotation;
+	public bool[] BorderEnable = new bool[4];
+	public bool[] Border = new bool[4];
+}

@@ -521,3 +521,39 @@ public class GeneratorMap : MonoBehaviour
         return null;
     }
 }
+
+public class EndPoint
+{
+    public Vector3 cursorPos = Vector3.zero;
+    public int cursorCenterMap = 0;
+}
+
+public class Abyss
+{
+    public Vector3 startPos;
+    public Vector3 EndPos;
+}
+
+public class Teleport
+{
+    public Vector3 startPos;
+    public Vector3 endPos;
+    public int startDir;
+    public int endDir;
+}
+
+public class sortMapBloc : IComparer<Vector3>
+{
+    public int Compare(Vector3 a, Vector3 b)
+    {
+        return (a.x + a.z).CompareTo(b.x + b.z);
+    }
+}
+
+public class sortAbyss : IComparer<Abyss>
+{
+    public int Compare(Abyss a, Abyss b)
+    {
+        return (a.startPos.x + a.startPos.z).CompareTo(b.startPos.x + b.startPos.z);
+    }
+}

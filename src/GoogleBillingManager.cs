@@ -83,31 +83,26 @@ public class GoogleBillingManager : MonoBehaviour
         else
         if (purchase.SKU == PURCHAS_800)
         {
-            CoreGame.Money += 800;
             consume(purchase.SKU);
         }
         else
         if (purchase.SKU == PURCHAS_2000)
         {
-            CoreGame.Money += 2000;
             consume(purchase.SKU);
         }
         else
         if (purchase.SKU == PURCHAS_6000)
         {
-            CoreGame.Money += 6000;
             consume(purchase.SKU);
         }  
         else
         if (purchase.SKU == PURCHAS_8000)
         {
-            CoreGame.Money += 8000;
             consume(purchase.SKU);
         }
         else
         if (purchase.SKU == PURCHAS_10000)
         {
-            CoreGame.Money += 10000;
             consume(purchase.SKU);
         }
         else
