@@ -172,7 +172,7 @@ public class Scene
             .Where(p => p.Item2.activeSelf).Select(p => p.Item1).ToList();
         if (WindowBanner.OpenBanner) panels.Add("banner");
         return "[" + string.Join(" ", panels) + "] " + core.GameLabelScore.text + " | " + core.BestScoreLabel.text + " | coins " + core.HowMuchMoneyLabel.text
-            + " | " + audio.Button_Sound.sprite?.name + " | " + share.ButtonImage.sprite?.name + " | ball " + ball.transform.position;
+            + " | " + audio.Button_Sound.sprite?.name + " | " + share.ButtonImage.sprite?.name + " | ball " + shop.PlayerSprite.sprite.name + " " + ball.transform.position;
     }
 
     static GameObject Obj(string name, GameObject parent = null, params Type[] types)

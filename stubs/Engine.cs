@@ -314,7 +314,7 @@ namespace UnityEngine
                 foreach (object e in list) l.Add(CopyValue(e, map));
                 return l;
             }
-            if (!value.GetType().IsSerializable) return value;
+            if (!value.GetType().IsDefined(typeof(SerializableAttribute), false)) return value;
             object copy = Activator.CreateInstance(value.GetType());
             CopyFields(value, copy, map);
             return copy;
