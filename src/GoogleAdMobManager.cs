@@ -66,8 +66,10 @@ public class GoogleAdMobManager : MonoBehaviour
 
     public void ShowInterstitialAd()
     {
-
-        Singleton<AndroidAdMobController>.Instance.ShowInterstitialAd();
+        if (IsAdsReady())
+            Singleton<AndroidAdMobController>.Instance.ShowInterstitialAd();
+        else
+            PixieAdBanner.ShowAd();
     }
     public void CreateBannerCustomPos(int _x, int _y)
     {
@@ -130,6 +132,7 @@ public class GoogleAdMobManager : MonoBehaviour
     private void OnInterstisialsOpen()
     {
         IsInterstisialsAdOpen = true;
+        IsInterstisialsAdReady = false;
     }
 
     private void OnInterstisialsClosed()

@@ -69,7 +69,10 @@ public class PixieBannerController : MonoBehaviour {
 					urlGame = DataBunner.url_game;
 					VersionBunner = DataBunner.version;
 					mc_WindowBanner.identifierBanner = DataBunner.name;
-					StartCoroutine(LoadBanner(DataBunner.url_bunner));
+					if(CacheBanner.TakenFromCache(DataBunner.url_bunner, VersionBunner))
+						mc_WindowBanner.SetBanner(CacheBanner.GetCacheBanner(), urlGame, VersionBunner);
+					else
+						StartCoroutine(LoadBanner(DataBunner.url_bunner));
 				}
 
 			}else{
@@ -84,6 +87,7 @@ public class PixieBannerController : MonoBehaviour {
 		yield return wwwLoad;
 		
 		if(wwwLoad.error == null){
+			CacheBanner.SetCacheBanner(wwwLoad.texture, url, VersionBunner);
 			mc_WindowBanner.SetBanner(wwwLoad.texture,urlGame, VersionBunner);
 		}else{
 			print(url);

@@ -254,8 +254,18 @@ public class GameTests
         AndroidInAppPurchaseManager.Client.Paying = true;
         Game.Press(s, "remove_ad");
         Assert.Equal(1, PlayerPrefs.GetInt("Ads"));
-        Game.Start(prefs, before: _ => SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.HasFill = true);
-        Assert.False(GoogleAdMobManager.GetInstance().IsAdsReady());
+        PlayerPrefs.SetString("URL_0", "http://banners.example/AndroidBannerGames/JumpyBlock.png");
+        PlayerPrefs.SetInt("NumberBanner", 1);
+        s = Game.Start(prefs, before: _ => SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.HasFill = true);
+        Assert.False(PlayerPrefs.HasKey("URL_0"));
+        for (int i = 0; i < 3; i++)
+        {
+            Game.Press(s, "Play");
+            Game.Crash();
+            Game.Press(s, "Restart");
+        }
+        Assert.Equal(0, Game.Printed("admob interstitial shown"));
+        Assert.Null(s.banner.GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]
