@@ -8,13 +8,6 @@ public class AdTests
 {
     const string List = "banners.example/AndroidBannerGames/ZigZagPortal";
 
-    static void GameOver(Scene s)
-    {
-        Game.Press(s, "Play");
-        Game.Crash();
-        Game.Press(s, "Restart");
-    }
-
     static string WebRoot(string list)
     {
         string root = Directory.CreateTempSubdirectory().FullName;
@@ -29,8 +22,8 @@ public class AdTests
     public void BannerShowsAtEveryThirdGameOverOpensItsGameAndCloses()
     {
         Scene s = Game.Start();
-        GameOver(s);
-        GameOver(s);
+        Game.Over(s);
+        Game.Over(s);
         Assert.False(WindowBanner.OpenBanner);
         Game.Press(s, "Play");
         Game.Crash();
@@ -40,8 +33,8 @@ public class AdTests
         Assert.False(WindowBanner.OpenBanner);
         Assert.Equal(1, Game.Printed("open market://details?id=com.examplestudio." + s.banner.identifierBanner));
         Game.Press(s, "Restart");
-        GameOver(s);
-        GameOver(s);
+        Game.Over(s);
+        Game.Over(s);
         Game.Press(s, "Play");
         Game.Crash();
         Game.Press(s, "BannerClose");
@@ -88,15 +81,15 @@ public class AdTests
     {
         Scene s = Game.Start(before: _ => Singleton<AndroidAdMobController>.Instance.HasFill = true);
         Singleton<AndroidAdMobController>.Instance.HasFill = false;
-        GameOver(s);
-        GameOver(s);
+        Game.Over(s);
+        Game.Over(s);
         Game.Press(s, "Play");
         Game.Crash();
         Assert.Equal(1, Game.Printed("admob interstitial shown"));
         Assert.False(WindowBanner.OpenBanner);
         Game.Press(s, "Restart");
-        GameOver(s);
-        GameOver(s);
+        Game.Over(s);
+        Game.Over(s);
         Game.Press(s, "Play");
         Game.Crash();
         Assert.True(WindowBanner.OpenBanner);

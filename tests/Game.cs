@@ -73,6 +73,14 @@ public static class Game
         Assert.Equal(CoreGame.StatusGame.GamesOver, CoreGame.curSTGame);
     }
 
+    // A run lost at once, then back to the menu.
+    public static void Over(Scene scene)
+    {
+        Press(scene, "Play");
+        Crash();
+        Press(scene, "Restart");
+    }
+
     public static int Printed(string text)
     {
         return Output.ToString().Split('\n').Count(l => l.Trim() == text);

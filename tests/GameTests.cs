@@ -140,9 +140,7 @@ public class GameTests
         Assert.Equal(best, PlayerPrefs.GetInt("BestScore"));
         Game.Press(s, "Restart");
         Assert.Equal("Best score: " + best, s.core.BestScoreLabel.text);
-        Game.Press(s, "Play");
-        Game.Crash();
-        Game.Press(s, "Restart");
+        Game.Over(s);
         Assert.Equal(best, PlayerPrefs.GetInt("BestScore"));
     }
 
@@ -258,12 +256,7 @@ public class GameTests
         PlayerPrefs.SetInt("NumberBanner", 1);
         s = Game.Start(prefs, before: _ => SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.HasFill = true);
         Assert.False(PlayerPrefs.HasKey("URL_0"));
-        for (int i = 0; i < 3; i++)
-        {
-            Game.Press(s, "Play");
-            Game.Crash();
-            Game.Press(s, "Restart");
-        }
+        for (int i = 0; i < 3; i++) Game.Over(s);
         Assert.Equal(0, Game.Printed("admob interstitial shown"));
         Assert.Null(s.banner.GetComponent<SpriteRenderer>().sprite);
     }
