@@ -60,5 +60,6 @@ public class ButtonShare : MonoBehaviour
     {
         UpdateButton();
         CoreGame.Money += 15;
+        CoreGame.myAddress.SaveData();
     }
 }

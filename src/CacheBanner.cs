@@ -3,6 +3,7 @@ using UnityEngine;
 public class CacheBanner{
 
 	public static bool TakenFromCache(string url,string ver){
+		UpdateBanner = false;
 		int CacheNumberBanner = PlayerPrefs.GetInt ("NumberBanner", 0);
 		if (CacheNumberBanner == 0) {
 			PlayerPrefs.SetInt ("NumberBanner",0);

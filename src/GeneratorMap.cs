@@ -226,6 +226,7 @@ public class GeneratorMap : MonoBehaviour
                 ListTeleport.Add(tmpObj);
             }
         } 
+        ListAbyss.Clear();
     }
 
     bool[] getAroundTpBloc(Vector3 pos)

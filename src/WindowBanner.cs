@@ -95,7 +95,7 @@ public class WindowBanner : MonoBehaviour {
 
 		if(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x < ob_Close.transform.position.x + sp_Close.bounds.size.x/2){
 
-			Vector3 pos = ob_Close.transform.position;
+			Vector3 pos = ob_Close.transform.localPosition;
 			pos.x -= sp_Close.bounds.size.x/2;
 			pos.y += sp_Close.bounds.size.y/2;
 

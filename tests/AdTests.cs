@@ -72,6 +72,8 @@ public class AdTests
         s = Game.Start(prefs, web);
         Game.Run(0.1f);
         Assert.Equal(800, s.banner.BannerSize.width);
+        // Scaled down to the screen, the banner keeps its close button at its corner, moved in by half the button's size.
+        Assert.Equal(4 - 0.32f, s.banner.ob_Close.transform.localPosition.x, 0.001f);
         Assert.Equal("2", PlayerPrefs.GetString("VER_0"));
         Assert.Equal(1, PlayerPrefs.GetInt("NumberBanner"));
     }

@@ -51,7 +51,12 @@ public class GameTests
         Game.Press(s, "Play");
         Game.Steer(s, 2);
         Assert.True(first.myTransform.position.y < 0);
-        Game.Steer(s, 20);
+        for (int i = 0; i < 10; i++)
+        {
+            Game.Steer(s, 3);
+            List<Vector3> portals = s.map.Teleport.Where(t => t.Active).Select(t => t.transform.position).ToList();
+            Assert.Equal(portals.Count, portals.Distinct().Count());
+        }
         Assert.Equal(CoreGame.StatusGame.Game, CoreGame.curSTGame);
         Assert.True(s.ball.GetDistOfZero > 30);
         Assert.True(first.Active && Progress(first.myTransform.position) > start + 20);
