@@ -9,9 +9,9 @@ public class CameraController : MonoBehaviour {
 	private Vector3 tpDisplacement;
 	private Transform myTransform;
 	private bool Teleportation;
-	private Vector3 PosStartTelepor;
-	private Vector3 PosTelepor;
-	private float timeLp;
+	private Vector3 PosStartTeleport;
+	private Vector3 PosTeleport;
+	private float timeLerp;
 	public ParticleSystem particle_1;
 	public ParticleSystem particle_2;
 
@@ -52,13 +52,13 @@ public class CameraController : MonoBehaviour {
 		
 				float pos = (target.position.x + target.position.z) / 2f;
 
-				PosTelepor = new Vector3 (pos, 0, pos) + Displacement;
+				PosTeleport = new Vector3 (pos, 0, pos) + Displacement;
 
-				timeLp += Time.deltaTime;
-				myTransform.position = Vector3.Lerp (PosStartTelepor, PosTelepor, timeLp);
+				timeLerp += Time.deltaTime;
+				myTransform.position = Vector3.Lerp (PosStartTeleport, PosTeleport, timeLerp);
 
 
-				if (timeLp >= 1.2f) {
+				if (timeLerp >= 1.2f) {
 					Teleportation = false;
 				}
 
@@ -77,7 +77,7 @@ public class CameraController : MonoBehaviour {
 		tpDisplacement = Vector3.zero;
 	}
 
-	public void Teleeed(float pos){
+	public void Teleport(float pos){
 
 		
 		tpDisplacement.x -= pos;
@@ -93,8 +93,8 @@ public class CameraController : MonoBehaviour {
 
 		tpDisplacement = Vector3.zero;
 		Teleportation = true;
-		PosStartTelepor = myTransform.position;
-		timeLp = 0;
+		PosStartTeleport = myTransform.position;
+		timeLerp = 0;
 
 	}
 

@@ -47,7 +47,7 @@ public class PlayerController : MonoBehaviour {
 				float pos = GetDistOfZero;
 				myTransform.position = new Vector3(tc.EndPos.x, myTransform.position.y, tc.EndPos.z);
 				Direction = tc.EndDir;
-				cameraController.Teleeed(GetDistOfZero - pos);
+				cameraController.Teleport(GetDistOfZero - pos);
 				break;
 			}
 		}
