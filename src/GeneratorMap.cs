@@ -23,14 +23,14 @@ public class GeneratorMap : MonoBehaviour
     EndPoint EndPoint_2 = new EndPoint();
 
     public List<Vector3> ListObjMapPos = new List<Vector3>();
-    List<Vector3> CopyingsOMP = new List<Vector3>();
+    List<Vector3> CopiedObjMapPos = new List<Vector3>();
     List<Abyss> ListAbyss = new List<Abyss>();
     List<Teleport> ListTeleport = new List<Teleport>();
 
     public List<Vector3> ListBonusPos = new List<Vector3>();
 
-    private int curBlocoBetweenAbyss;
-    private const int MinimumBlocoBetweenAbyss = 30;
+    private int curBlocBetweenAbyss;
+    private const int MinimumBlocBetweenAbyss = 30;
 
     private const float step = 2.0f;
     private const int widthLevel = 5;
@@ -42,14 +42,14 @@ public class GeneratorMap : MonoBehaviour
     {
         myAddress = this;
         myTransform = GetComponent<Transform>();
-        CreateBloceBonus();
+        CreateBlocAndBonus();
     }
 
-    void CreateBloceBonus()
+    void CreateBlocAndBonus()
     {
         for (int i = 1; i < 10; i++)
         {
-            GameObject tmpObj = Instantiate(BonusObject) as GameObject;
+            GameObject tmpObj = Instantiate(BonusObject);
             tmpObj.name = "Bonus_" + i;
             tmpObj.transform.parent = myTransform;
             Bonus.Add(tmpObj.GetComponent<InfoBonus>());
@@ -58,7 +58,7 @@ public class GeneratorMap : MonoBehaviour
 
         for(int i = 1; i < 60; i++)
         {
-            GameObject tmpObj = Instantiate(BlocObject) as GameObject;
+            GameObject tmpObj = Instantiate(BlocObject);
             tmpObj.name = "Bloc_" + i;
             tmpObj.transform.parent = myTransform;
             Bloc.Add(tmpObj.GetComponent<InfoBloc>());
@@ -90,7 +90,7 @@ public class GeneratorMap : MonoBehaviour
         foreach (InfoBonus i in Bonus) { i.Active = false; }
 
         ListObjMapPos.Clear();
-        CopyingsOMP.Clear();
+        CopiedObjMapPos.Clear();
         ListAbyss.Clear();
         ListTeleport.Clear();
         ListBonusPos.Clear();
@@ -106,9 +106,9 @@ public class GeneratorMap : MonoBehaviour
 
     void GenerateLevel()
     {
-        if (CopyingsOMP.Count > 2)
+        if (CopiedObjMapPos.Count > 2)
         {
-            CopyingsOMP.RemoveRange(0, CopyingsOMP.Count - 35);
+            CopiedObjMapPos.RemoveRange(0, CopiedObjMapPos.Count - 35);
         }
 
         List<Vector3> ListOccupiedSeats = new List<Vector3>();
@@ -116,17 +116,17 @@ public class GeneratorMap : MonoBehaviour
         ListOccupiedSeats.AddRange(GenerateMap(ref EndPoint_1, ListOccupiedSeats));
         ListOccupiedSeats.AddRange(GenerateMap(ref EndPoint_2, ListOccupiedSeats));
 
-        sortMapBloc sorter0 = new sortMapBloc();
-        ListOccupiedSeats.Sort(sorter0);
+        sortMapBloc sorterMapBloc = new sortMapBloc();
+        ListOccupiedSeats.Sort(sorterMapBloc);
         ListObjMapPos.AddRange(ListOccupiedSeats);
 
-        sortAbyss sorter1 = new sortAbyss();
-        ListAbyss.Sort(sorter1);
+        sortAbyss sorterAbyss = new sortAbyss();
+        ListAbyss.Sort(sorterAbyss);
 
-        ListBonusPos.Sort(sorter0);
+        ListBonusPos.Sort(sorterMapBloc);
         
-        CopyingsOMP.Add(Vector3.zero);
-        CopyingsOMP.AddRange(ListObjMapPos);
+        CopiedObjMapPos.Add(Vector3.zero);
+        CopiedObjMapPos.AddRange(ListObjMapPos);
 
         PutPlaceTeleport();
     }
@@ -159,7 +159,7 @@ public class GeneratorMap : MonoBehaviour
 
         int cursorCenterMap = endPoint.cursorCenterMap;
 
-        curBlocoBetweenAbyss = 0;
+        curBlocBetweenAbyss = 0;
 
         for (int i = 0; i < HowManyStartBloc; i++)
         {
@@ -190,7 +190,7 @@ public class GeneratorMap : MonoBehaviour
                 ListAbyss.Add(abyss);
             }
 
-            if (!listOccupiedSeats.Contains(cursorPos) && !CopyingsOMP.Contains(cursorPos))
+            if (!listOccupiedSeats.Contains(cursorPos) && !CopiedObjMapPos.Contains(cursorPos))
             {
                 if(UnityEngine.Random.Range(0,10) == 0 && !ListBonusPos.Contains(cursorPos))
                 {
@@ -211,17 +211,17 @@ public class GeneratorMap : MonoBehaviour
     {
         foreach(Abyss i in ListAbyss)
         {
-            bool[] blTipeBorder = getAroundTpBloc(i.startPos);
-            bool[] blTipeBorder_2 = getAroundTpBloc(i.EndPos);
+            bool[] blTypeBorder = getAroundTpBloc(i.startPos);
+            bool[] blTypeBorder_2 = getAroundTpBloc(i.EndPos);
 
-            if (!blTipeBorder[0] && !blTipeBorder[1])
+            if (!blTypeBorder[0] && !blTypeBorder[1])
             {
                 Teleport tmpObj = new Teleport();
                 tmpObj.startPos = i.startPos;
-                if (blTipeBorder[3])
+                if (blTypeBorder[3])
                     tmpObj.startDir = 1;
                 tmpObj.endPos = i.EndPos;
-                if (blTipeBorder_2[1])
+                if (blTypeBorder_2[1])
                     tmpObj.endDir = 1;
                 ListTeleport.Add(tmpObj);
             }
@@ -244,7 +244,7 @@ public class GeneratorMap : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 posTmp.x = step * j;
-                if (CopyingsOMP.Contains(pos + posTmp))
+                if (CopiedObjMapPos.Contains(pos + posTmp))
                 {
                     tmpStr += "1";
                 }
@@ -254,30 +254,30 @@ public class GeneratorMap : MonoBehaviour
                 }
             }
         }
-        char[] arrBlTipeBorder = tmpStr.ToCharArray();
-        bool[] Board = new bool[4];
-        Board[0] = false;
-        Board[1] = false;
-        Board[2] = false;
-        Board[3] = false;
-        if (arrBlTipeBorder[1] == '1')
-            Board[0] = true;
-        if (arrBlTipeBorder[5] == '1')
-            Board[1] = true;
-        if (arrBlTipeBorder[7] == '1')
-            Board[2] = true;
-        if (arrBlTipeBorder[3] == '1')
-            Board[3] = true;
+        char[] arrBlTypeBorder = tmpStr.ToCharArray();
+        bool[] Border = new bool[4];
+        Border[0] = false;
+        Border[1] = false;
+        Border[2] = false;
+        Border[3] = false;
+        if (arrBlTypeBorder[1] == '1')
+            Border[0] = true;
+        if (arrBlTypeBorder[5] == '1')
+            Border[1] = true;
+        if (arrBlTypeBorder[7] == '1')
+            Border[2] = true;
+        if (arrBlTypeBorder[3] == '1')
+            Border[3] = true;
 
-        return Board;
+        return Border;
     }
 
     bool canAbyss()
     {
-        this.curBlocoBetweenAbyss++;
-        if (curBlocoBetweenAbyss >= MinimumBlocoBetweenAbyss && UnityEngine.Random.Range(0, 20) == 0)
+        curBlocBetweenAbyss++;
+        if (curBlocBetweenAbyss >= MinimumBlocBetweenAbyss && UnityEngine.Random.Range(0, 20) == 0)
         {
-            curBlocoBetweenAbyss = 0;
+            curBlocBetweenAbyss = 0;
             return true;
         }
         return false;
@@ -392,7 +392,7 @@ public class GeneratorMap : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 posTmp2.x = step * j;
-                if (CopyingsOMP.Contains(posTmp + posTmp2))
+                if (CopiedObjMapPos.Contains(posTmp + posTmp2))
                 {
                     tmpStr += "1";
                 }
@@ -402,31 +402,31 @@ public class GeneratorMap : MonoBehaviour
                 }
             }
         }
-        char[] arrBlTipeBorder = tmpStr.ToCharArray();
+        char[] arrBlTypeBorder = tmpStr.ToCharArray();
 
-        tmpStr = string.Empty + arrBlTipeBorder[1] + "1" + arrBlTipeBorder[5] + "1";
+        tmpStr = string.Empty + arrBlTypeBorder[1] + "1" + arrBlTypeBorder[5] + "1";
 
         TileBloc ltb = dataBloc.ListTileBloc[Convert.ToInt32(tmpStr, 2)];
 
-        bool[] Board = new bool[4];
+        bool[] Border = new bool[4];
 
-        if (arrBlTipeBorder[0] == '0')
+        if (arrBlTypeBorder[0] == '0')
         {
-            Board[0] = true;
+            Border[0] = true;
         }
-        if (arrBlTipeBorder[2] == '0')
+        if (arrBlTypeBorder[2] == '0')
         {
-            Board[1] = true;
+            Border[1] = true;
         }
-        if (arrBlTipeBorder[6] == '0')                 //False потому что нужно закрывать не касаясь платформы сверху
+        if (arrBlTypeBorder[6] == '0')                 //False потому что нужно закрывать не касаясь платформы сверху
         {
-            Board[2] = false;
+            Border[2] = false;
         }
-        if (arrBlTipeBorder[8] == '0')
+        if (arrBlTypeBorder[8] == '0')
         {
-            Board[3] = true;
+            Border[3] = true;
         }
-        ltb.Border = Board;
+        ltb.Border = Border;
 
         return ltb;
     }
@@ -446,7 +446,7 @@ public class GeneratorMap : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 posTmp.x = step * j;
-                if (CopyingsOMP.Contains(pos + posTmp))
+                if (CopiedObjMapPos.Contains(pos + posTmp))
                 {
                     tmpStr += "1";
                 }
@@ -457,31 +457,31 @@ public class GeneratorMap : MonoBehaviour
             }
         }
 
-        char[] arrBlTipeBorder = tmpStr.ToCharArray();
+        char[] arrBlTypeBorder = tmpStr.ToCharArray();
 
-        tmpStr = string.Empty + arrBlTipeBorder[1] + arrBlTipeBorder[3] + arrBlTipeBorder[5] + arrBlTipeBorder[7];
+        tmpStr = string.Empty + arrBlTypeBorder[1] + arrBlTypeBorder[3] + arrBlTypeBorder[5] + arrBlTypeBorder[7];
 
         TileBloc ltb = dataBloc.ListTileBloc[Convert.ToInt32(tmpStr, 2)];
 
-        bool[] Board = new bool[4];
+        bool[] Border = new bool[4];
 
-        if (arrBlTipeBorder[0] == '0')
+        if (arrBlTypeBorder[0] == '0')
         {
-            Board[0] = true;
+            Border[0] = true;
         }
-        if (arrBlTipeBorder[2] == '0')
+        if (arrBlTypeBorder[2] == '0')
         {
-            Board[1] = true;
+            Border[1] = true;
         }
-        if (arrBlTipeBorder[6] == '0')
+        if (arrBlTypeBorder[6] == '0')
         {
-            Board[2] = true;
+            Border[2] = true;
         }
-        if (arrBlTipeBorder[8] == '0')
+        if (arrBlTypeBorder[8] == '0')
         {
-            Board[3] = true;
+            Border[3] = true;
         }
-        ltb.Border = Board;
+        ltb.Border = Border;
 
         return ltb;
     }
