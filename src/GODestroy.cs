@@ -4,7 +4,7 @@ public class GODestroy : MonoBehaviour {
 
 	public PlayerController playerController;
 
-	public const float distDeat = 2f;
+	public const float distDeath = 2f;
 
 	private Transform myTransform;
 
@@ -17,7 +17,7 @@ public class GODestroy : MonoBehaviour {
 	
 	// Update is called once per frame
 	void FixedUpdate () {
-		if(playerController.GetDistOfZero >= GetOfZero() + distDeat){
+		if(playerController.GetDistOfZero >= GetOfZero() + distDeath){
 			enabled = false;
 			SendMessage("DestroyObject");
 		}
