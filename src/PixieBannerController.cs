@@ -12,7 +12,7 @@ public class PixieBannerController : MonoBehaviour {
 
 
 	private string urlGame = string.Empty;
-	private string VersionBunner = string.Empty;
+	private string VersionBanner = string.Empty;
 
 	void Awake(){
 		mc_WindowBanner = gameObject.GetComponent<WindowBanner> ();
@@ -62,17 +62,17 @@ public class PixieBannerController : MonoBehaviour {
 				}
 
 				if(listData.Count > 0){
-					int SelectIdBunner = Random.Range(0,listData.Count);
+					int SelectIdBanner = Random.Range(0,listData.Count);
 
-					InputBannersData DataBunner = listData[SelectIdBunner];
+					InputBannersData DataBanner = listData[SelectIdBanner];
 
-					urlGame = DataBunner.url_game;
-					VersionBunner = DataBunner.version;
-					mc_WindowBanner.identifierBanner = DataBunner.name;
-					if(CacheBanner.TakenFromCache(DataBunner.url_bunner, VersionBunner))
-						mc_WindowBanner.SetBanner(CacheBanner.GetCacheBanner(), urlGame, VersionBunner);
+					urlGame = DataBanner.url_game;
+					VersionBanner = DataBanner.version;
+					mc_WindowBanner.identifierBanner = DataBanner.name;
+					if(CacheBanner.TakenFromCache(DataBanner.url_banner, VersionBanner))
+						mc_WindowBanner.SetBanner(CacheBanner.GetCacheBanner(), urlGame, VersionBanner);
 					else
-						StartCoroutine(LoadBanner(DataBunner.url_bunner));
+						StartCoroutine(LoadBanner(DataBanner.url_banner));
 				}
 
 			}else{
@@ -87,8 +87,8 @@ public class PixieBannerController : MonoBehaviour {
 		yield return wwwLoad;
 		
 		if(wwwLoad.error == null){
-			CacheBanner.SetCacheBanner(wwwLoad.texture, url, VersionBunner);
-			mc_WindowBanner.SetBanner(wwwLoad.texture,urlGame, VersionBunner);
+			CacheBanner.SetCacheBanner(wwwLoad.texture, url, VersionBanner);
+			mc_WindowBanner.SetBanner(wwwLoad.texture,urlGame, VersionBanner);
 		}else{
 			print(url);
 			print(wwwLoad.error);

@@ -80,11 +80,10 @@ public class WindowBanner : MonoBehaviour {
 	IEnumerator PreparationForShowing(){
 		
 		yield return new WaitForSeconds(0.02f);
-		Texture2D textur = texture2d;
-		BannerSize.width = textur.width;
-		BannerSize.height = textur.height;
+		BannerSize.width = texture2d.width;
+		BannerSize.height = texture2d.height;
 
-		RSprite.sprite = Sprite.Create (textur, BannerSize, new Vector2 (0.5f, 0.5f), PixelToUnits);
+		RSprite.sprite = Sprite.Create (texture2d, BannerSize, new Vector2 (0.5f, 0.5f), PixelToUnits);
 
 		ob_Close.transform.localPosition = new Vector3 (RSprite.sprite.bounds.size.x / 2, RSprite.sprite.bounds.size.y / 2, -0.5f);
 
