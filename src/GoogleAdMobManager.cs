@@ -19,7 +19,7 @@ public class GoogleAdMobManager : MonoBehaviour
         return instance;
     }
 
-    int conter_to_show = 3;
+    int counter_to_show = 3;
 
     void Awake()
     {
@@ -62,7 +62,7 @@ public class GoogleAdMobManager : MonoBehaviour
         Singleton<AndroidAdMobController>.Instance.LoadInterstitialAd();
     }
 
-    public void CounterReset() { conter_to_show = 3; }
+    public void CounterReset() { counter_to_show = 3; }
 
     public void ShowInterstitialAd()
     {
@@ -114,7 +114,7 @@ public class GoogleAdMobManager : MonoBehaviour
         banner1.Refresh();
     }
 
-    public void BannerDestrouy()
+    public void BannerDestroy()
     {
         Singleton<AndroidAdMobController>.Instance.DestroyBanner(banner1.id);
         banner1 = null;

@@ -105,7 +105,7 @@ public class AdTests
         ads.CreateBannerCustomPos(0, 10);
         ads.CreateBannerCustomPos(5, 20);
         ads.BannerHide();
-        ads.BannerDestrouy();
+        ads.BannerDestroy();
         Assert.Equal(new[] { "admob banner 1 created at 0,10", "admob banner 1 at 5,20", "admob banner 1 shown", "admob banner 1 hidden", "admob banner 1 refreshed", "admob banner 1 destroyed" },
             Game.Output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("admob")));
     }
