@@ -32,16 +32,16 @@ public class CameraController : MonoBehaviour {
 
 
 
-		if (CoreGame.curSTGame != CoreGame.StatusGame.GamesOver &&  particle_1.isPaused) {
+		if (CoreGame.curStatusGame != CoreGame.StatusGame.GamesOver &&  particle_1.isPaused) {
 			particle_1.Play ();
 			particle_2.Play ();
-		}else if(CoreGame.curSTGame == CoreGame.StatusGame.GamesOver &&  !particle_1.isPaused){
+		}else if(CoreGame.curStatusGame == CoreGame.StatusGame.GamesOver &&  !particle_1.isPaused){
 			particle_1.Pause ();
 			particle_2.Pause ();
 		}
 
 
-		if (CoreGame.curSTGame != CoreGame.StatusGame.GamesOver) {
+		if (CoreGame.curStatusGame != CoreGame.StatusGame.GamesOver) {
 
 
 			if (!Teleportation) {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class CoreGame : MonoBehaviour {
 	public enum StatusGame{Menu,Game,GamesOver}
-	public static StatusGame curSTGame;
+	public static StatusGame curStatusGame;
 	public GameObject MainMenuObject;
 	public Animator MainMenuAnimator;
 	public GameObject GameMenuObject;
@@ -27,7 +27,7 @@ public class CoreGame : MonoBehaviour {
 
 	private bool FirstLoss = true;
 
-	private int OpenAd;
+	private int CounterOpenAd;
 
 
 	public List<SopProduct> listProduct = new List<SopProduct>();
@@ -52,7 +52,7 @@ public class CoreGame : MonoBehaviour {
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.Escape)){
 
-			if(curSTGame != StatusGame.Menu)
+			if(curStatusGame != StatusGame.Menu)
 				RestartGame();
 			else{
 				if(ShopCore.myAddress.openShop){
@@ -73,7 +73,7 @@ public class CoreGame : MonoBehaviour {
 	}
 
 	public void StartGame(){
-		curSTGame = StatusGame.Game;
+		curStatusGame = StatusGame.Game;
 
 		Invoke("StartCloseMainMenu",0.9f);
 
@@ -94,7 +94,7 @@ public class CoreGame : MonoBehaviour {
 		CancelInvoke ("StartCloseMainMenu");
 
 		MainMenuObject.SetActive (false);
-		curSTGame = StatusGame.Menu;
+		curStatusGame = StatusGame.Menu;
 
 		playerController.RestartGame ();
 		mc_GeneratorMap.RestartLevel ();
@@ -111,9 +111,9 @@ public class CoreGame : MonoBehaviour {
 	}
 
 	void DelayGamesOver(){
-		OpenAd ++;
-		if(OpenAd == 3){
-			OpenAd = 0;
+		CounterOpenAd ++;
+		if(CounterOpenAd == 3){
+			CounterOpenAd = 0;
 			GoogleAdMobManager.GetInstance().ShowInterstitialAd();
 		}
 		if (playerController.Score > BestScore) {
@@ -123,7 +123,7 @@ public class CoreGame : MonoBehaviour {
 		Money += playerController.Money;
 		SaveData ();
 
-		curSTGame = StatusGame.GamesOver;
+		curStatusGame = StatusGame.GamesOver;
 		GameMenuObject.SetActive (false);
 		GOverMenuObject.SetActive (true);
 	}

@@ -69,8 +69,8 @@ public static class Game
     // Rolls on without a tap until the run is over.
     public static void Crash()
     {
-        for (int i = 0; i < 1000 && CoreGame.curSTGame == CoreGame.StatusGame.Game; i++) Engine.Frame();
-        Assert.Equal(CoreGame.StatusGame.GamesOver, CoreGame.curSTGame);
+        for (int i = 0; i < 1000 && CoreGame.curStatusGame == CoreGame.StatusGame.Game; i++) Engine.Frame();
+        Assert.Equal(CoreGame.StatusGame.GamesOver, CoreGame.curStatusGame);
     }
 
     // A run lost at once, then back to the menu.

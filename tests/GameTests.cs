@@ -57,7 +57,7 @@ public class GameTests
             List<Vector3> portals = s.map.Teleport.Where(t => t.Active).Select(t => t.transform.position).ToList();
             Assert.Equal(portals.Count, portals.Distinct().Count());
         }
-        Assert.Equal(CoreGame.StatusGame.Game, CoreGame.curSTGame);
+        Assert.Equal(CoreGame.StatusGame.Game, CoreGame.curStatusGame);
         Assert.True(s.ball.GetDistOfZero > 30);
         Assert.True(first.Active && Progress(first.myTransform.position) > start + 20);
     }
@@ -169,7 +169,7 @@ public class GameTests
         Game.Steer(s, 1);
         Input.key = KeyCode.Escape;
         Engine.Frame();
-        Assert.Equal(CoreGame.StatusGame.Menu, CoreGame.curSTGame);
+        Assert.Equal(CoreGame.StatusGame.Menu, CoreGame.curStatusGame);
         Assert.True(s.core.MainMenuObject.activeSelf);
         Game.Press(s, "Shop");
         Input.key = KeyCode.Escape;
